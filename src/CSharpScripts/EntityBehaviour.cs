@@ -31,6 +31,17 @@ namespace CSharpScripts.Scripts
             NULL
         }
 
+        // the actions that Behaviour(act) is given, as PlayerManager sends them (the order of Actions)
+        public const int JUMP = (int)Actions.moveUp;
+        public const int MOVE_LEFT = (int)Actions.moveLeft;
+        public const int SWITCH_UP = (int)Actions.moveDown;
+        public const int MOVE_RIGHT = (int)Actions.moveRight;
+        public const int TRY_POSSESS = (int)Actions.interact;
+        public const int UNPOSSESS = (int)Actions.holdInteract;
+        public const int SWITCH = (int)Actions.swap;
+        public const int SWITCH_DOWN = (int)Actions.special;
+        public const int IDLE = (int)Actions.NULL;
+
         public override void Init()
         {
             //Initializing the Components.

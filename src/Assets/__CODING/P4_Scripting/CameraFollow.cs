@@ -85,7 +85,7 @@ namespace CSharpScripts.Scripts
         public override void Init()
         {
             cameraComponent = GetComponent<CameraComponent>();
-            camScript = GetScripts<CameraScript>();
+            camScript = GetScript<CameraScript>();
 
             targetTransform = defaultTarget.GetComponent<Transform>();
 
