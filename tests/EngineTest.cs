@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Linq;
+using EngineStandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)] // one engine runs at a time
+
+namespace CSharpScripts.Tests
+{
+    // A test's run: a scene and keys through the engine stand-in, as a person runs them with Engine.exe.
+    public abstract class EngineTest
+    {
+        protected Engine engine;
+
+        protected EngineTest()
+        {
+            Natives.Register(); // before Mono compiles the test method, which may inline a script's internal call
+        }
+
+        protected Engine Start(string scene, string keys = "")
+        {
+            engine = new Engine();
+            engine.Keys = Keys.Parse(keys);
+            engine.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, scene));
+            return engine;
+        }
+
+        protected void RunTo(int frame)
+        {
+            while (engine.Frame < frame && engine.Step())
+            {
+            }
+        }
+
+        protected EntityData Entity(string name)
+        {
+            return engine.Find(name);
+        }
+
+        protected bool Printed(string text)
+        {
+            return engine.Lines.Any(line => line.Contains(text));
+        }
+    }
+}
