@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using CSharpScripts.ManagedCodes;
 using EngineStandIn;
 using Xunit;
 
@@ -36,6 +37,21 @@ namespace CSharpScripts.Tests
         protected EntityData Entity(string name)
         {
             return engine.Find(name);
+        }
+
+        protected bool Active(string name)
+        {
+            return engine.Find(name).Active;
+        }
+
+        protected UIState UI(string name)
+        {
+            return engine.Find(name).Get<UIComponentData>().state;
+        }
+
+        protected Vector2D Position(string name)
+        {
+            return engine.Find(name).Get<TransformData>().translate;
         }
 
         protected bool Printed(string text)
