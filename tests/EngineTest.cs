@@ -58,5 +58,12 @@ namespace CSharpScripts.Tests
         {
             return engine.Lines.Any(line => line.Contains(text));
         }
+
+        // the frame of the first line that holds the text, or -1
+        protected int FrameOf(string text)
+        {
+            string found = engine.Lines.FirstOrDefault(line => line.Contains(text));
+            return found == null ? -1 : int.Parse(found.Substring(1, found.IndexOf(']') - 1));
+        }
     }
 }

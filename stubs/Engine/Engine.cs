@@ -178,7 +178,7 @@ namespace EngineStandIn
             catch (Exception e)
             {
                 string at = (e.StackTrace ?? "").Split('\n')[0].Trim();
-                Print("exception in " + script.GetType().Name + "." + method + " on " + entity.Name + ": " + e.GetType().Name + ": " + e.Message + " " + at);
+                Print("exception in " + script.GetType().Name + "." + method + " on " + entity.Name + ": " + e.GetType().Name + ": " + e.Message.Replace('\n', ' ') + " " + at);
             }
         }
 
