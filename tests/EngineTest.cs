@@ -34,6 +34,13 @@ namespace CSharpScripts.Tests
             }
         }
 
+        protected void RunUntil(Func<bool> done)
+        {
+            while (!done() && engine.Step())
+            {
+            }
+        }
+
         protected EntityData Entity(string name)
         {
             return engine.Find(name);

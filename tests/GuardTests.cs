@@ -13,12 +13,6 @@ namespace CSharpScripts.Tests
             return Entity("Guard1").Script<GuardBehaviour>().currentAIState;
         }
 
-        void RunUntil(System.Func<bool> done)
-        {
-            while (!done() && engine.Step())
-            {
-            }
-        }
 
         [Fact]
         public void PatrolIdlesAtEachWaypointThenWalksToTheOther()

@@ -11,18 +11,19 @@ namespace EngineStandIn
 {
     public enum Contact { OnTriggerEnter, OnTriggerStay, OnTriggerExit, OnCollisionEnter, OnCollisionStay, OnCollisionExit }
 
-    // Which pairs of entities are in contact: what began, goes on and ended in the last physics step.
+    // Which pairs of entities are in contact: what began, goes on and ended in the last physics step. A contact is a
+    // trigger contact while either box is a trigger: one that goes on while a box turns into a trigger stays, as a trigger.
     public class Contacts
     {
-        HashSet<Tuple<uint, uint, bool>> previous = new HashSet<Tuple<uint, uint, bool>>(); // ids (low, high), trigger
-        HashSet<Tuple<uint, uint, bool>> current = new HashSet<Tuple<uint, uint, bool>>();
+        Dictionary<Tuple<uint, uint>, bool> previous = new Dictionary<Tuple<uint, uint>, bool>(); // (low, high) id: trigger
+        Dictionary<Tuple<uint, uint>, bool> current = new Dictionary<Tuple<uint, uint>, bool>();
 
-        public static Tuple<uint, uint, bool> Key(uint a, uint b, bool trigger)
+        public static Tuple<uint, uint> Key(uint a, uint b)
         {
-            return Tuple.Create(Math.Min(a, b), Math.Max(a, b), trigger);
+            return Tuple.Create(Math.Min(a, b), Math.Max(a, b));
         }
 
-        public void Step(HashSet<Tuple<uint, uint, bool>> now)
+        public void Step(Dictionary<Tuple<uint, uint>, bool> now)
         {
             previous = current;
             current = now;
@@ -30,13 +31,14 @@ namespace EngineStandIn
 
         public bool Has(Contact kind, uint a, uint b)
         {
-            bool trigger = kind <= Contact.OnTriggerExit;
-            var key = Key(a, b, trigger);
+            bool trigger = kind <= Contact.OnTriggerExit, was, now;
+            var key = Key(a, b);
+            bool before = previous.TryGetValue(key, out was), touching = current.TryGetValue(key, out now);
             switch (kind)
             {
-                case Contact.OnTriggerEnter: case Contact.OnCollisionEnter: return current.Contains(key) && !previous.Contains(key);
-                case Contact.OnTriggerStay: case Contact.OnCollisionStay: return current.Contains(key) && previous.Contains(key);
-                default: return !current.Contains(key) && previous.Contains(key);
+                case Contact.OnTriggerEnter: case Contact.OnCollisionEnter: return touching && !before && now == trigger;
+                case Contact.OnTriggerStay: case Contact.OnCollisionStay: return touching && before && now == trigger;
+                default: return before && !touching && was == trigger;
             }
         }
     }
@@ -314,7 +316,7 @@ namespace EngineStandIn
         // every pair of active boxes that overlap or touch: a trigger contact when either box is a trigger
         void Touch()
         {
-            var now = new HashSet<Tuple<uint, uint, bool>>();
+            var now = new Dictionary<Tuple<uint, uint>, bool>();
             var boxes = Scene.Entities.Where(HasBox).ToList();
             for (int i = 0; i < boxes.Count; ++i)
                 for (int j = i + 1; j < boxes.Count; ++j)
@@ -324,7 +326,7 @@ namespace EngineStandIn
                     Box(boxes[j], out b, out bHalf);
                     const float touching = 1e-4f;
                     if (Math.Abs(a.x - b.x) <= aHalf.x + bHalf.x + touching && Math.Abs(a.y - b.y) <= aHalf.y + bHalf.y + touching)
-                        now.Add(Contacts.Key(boxes[i].ID, boxes[j].ID, boxes[i].Get<BoxColliderData>().isTrigger || boxes[j].Get<BoxColliderData>().isTrigger));
+                        now[Contacts.Key(boxes[i].ID, boxes[j].ID)] = boxes[i].Get<BoxColliderData>().isTrigger || boxes[j].Get<BoxColliderData>().isTrigger;
                 }
             Contacts.Step(now);
         }
