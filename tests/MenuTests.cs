@@ -174,6 +174,26 @@ namespace CSharpScripts.Tests
             Assert.False(SceneManager.isPaused);
             Assert.True(Printed("[18] ChangeScene \"MainMenu.scn\""));
         }
+        [Fact]
+        public void OptionsSliderThenCreditsAfterItsQuestion()
+        {
+            Start("scenes/menus/PauseMenu.scene", "2 hold ESCAPE\n4 hold DOWN\n6 hold DOWN\n8 hold DOWN\n10 hold X\n12-71 hold LEFT\n74 hold DOWN\n76 hold DOWN\n78 hold X\n80 hold DOWN\n82 hold DOWN\n84 hold DOWN\n86 hold DOWN\n88 hold X\n90 hold X");
+            RunTo(11);
+            Assert.True(Active("BGMKnob") && Active("SFXKnob"));
+            Assert.Equal(UIState.Hovered, UI("BGMKnob"));
+            RunTo(72);
+            Assert.Equal(0.5f, AudioManager.m_globalVolume_BGM, 3);
+            Assert.Equal(-0.9f + 1.8f * AudioManager.m_globalVolume_BGM, Position("BGMKnob").x, 4);
+            RunTo(79);
+            Assert.False(Active("BGMKnob"));
+            Assert.True(Active("PlayButton"));
+            RunTo(86);
+            Assert.Equal(UIState.Hovered, UI("Creditsbutton"));
+            RunTo(89);
+            Assert.True(Active("AreYouSure"));
+            RunTo(90);
+            Assert.True(Printed("[90] ChangeScene \"Credits.scn\""));
+        }
     }
 
     public class GameScreenUIManagerTests : EngineTest
