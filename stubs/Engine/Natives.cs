@@ -3,7 +3,6 @@
 // Register() must run before Mono compiles any script method that makes such a call.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using CSharpScripts.ManagedCodes;
 using CSharpScripts.ManagedCodes.Components;
