@@ -43,12 +43,15 @@ namespace CSharpScripts.Tests
         }
 
         [Fact]
-        public void ReleasingPWhileWalkingAsksForASecondPathThatTheManagerLacks()
+        public void ReleasingPWhileWalkingChangesShiftToTheSecondPath()
         {
+            // path 0: P1W1 x 1.5, P1W2 x 8; path 1: P2W1 x 12, P2W2 x 16
             Start("scenes/level/Level1.scene", "190-200 hold P");
             RunTo(204);
-            Assert.Single(engine.Lines.FindAll(l => l.Contains("exception in GuardBehaviour.Update on Guard1: ArgumentOutOfRangeException")));
-            Assert.Equal(-5f, Entity("Guard1").Get<RigidBodyData>().velocity.x, 3); // back on path 0, to P1W1
+            Assert.Equal(1, Entity("Guard1").Script<GuardBehaviour>().currentPathNO);
+            RunUntil(() => State() == GuardBehaviour.AIStates.IDLE);
+            Assert.Equal(12f, Position("Guard1").x, 0);
+            Assert.False(Printed("exception"));
         }
 
         [Fact]

@@ -10,12 +10,17 @@ namespace CSharpScripts.Scripts
     {
         public Entity P1W1;
         public Entity P1W2;
+        public Entity P2W1;
+        public Entity P2W2;
         private List<List<Waypoint>> Paths = new List<List<Waypoint>>();
         public override void Init()
         {
             Paths.Add(new List<Waypoint>());
             Paths[0].Add(P1W1.GetScript<Waypoint>());
             Paths[0].Add(P1W2.GetScript<Waypoint>());
+            Paths.Add(new List<Waypoint>());
+            Paths[1].Add(P2W1.GetScript<Waypoint>());
+            Paths[1].Add(P2W2.GetScript<Waypoint>());
         }
 
         public override void Update()
