@@ -40,7 +40,7 @@ namespace CSharpScripts.Tests
         [Fact]
         public void ConsoleOpensTheVentForAGuardPossessedBefore()
         {
-            // the guard stands in the console; the vent is at x 8, the player at 0
+            // the guard stands in the console, its second guard outside it; the vent is at x 8, the player at 0
             Start("scenes/devices/Vent.scene", "10 hold C\n12 hold RIGHT\n300 hold RIGHT\n470 hold RIGHT");
             CameraComponentData camera = Entity("Camera").Get<CameraComponentData>();
             InputManager input = Entity("InputManager").Script<InputManager>();
@@ -95,6 +95,15 @@ namespace CSharpScripts.Tests
             RunTo(engine.Frame + 70);
             Assert.Equal(new Vector2D(10, 0), Position("Platform"));
             Assert.Equal(1f, Position("Crate").y, 3);
+
+            // a second button pressed while the platform is up keeps it up once the player is off the first
+            Start("scenes/devices/Platform.scene");
+            Platform platform = Entity("Platform").Script<Platform>();
+            RunTo(3);
+            Entity("Weight").Get<TransformData>().translate = new Vector2D(20, 0);
+            RunUntil(() => Position("Player1").x > 3f || !platform.activate);
+            Assert.True(platform.activate);
+            Assert.Equal(new Vector2D(10, 4), Position("Platform"));
         }
 
         [Fact]
@@ -136,6 +145,9 @@ namespace CSharpScripts.Tests
             Assert.InRange(Entity("Turret").Get<TransformData>().rotation, 0.4f, 0.6f); // turnSpeed 0.1 a frame
             RunTo(entered + 60);
             Assert.Equal((float)Math.Atan2(-0.5f, -3f), Entity("Turret").Get<TransformData>().rotation, 4);
+            float rotation = Entity("Turret").Get<TransformData>().rotation;
+            Assert.Equal(Math.Cos(rotation), Position("Muzzle").x, 3); // the muzzle (1, 0) turned with it
+            Assert.Equal(Math.Sin(rotation), Position("Muzzle").y, 3);
             Assert.False(projectile.Active);
 
             RunUntil(() => projectile.Active);

@@ -81,6 +81,7 @@ namespace CSharpScripts.Tests
             AnimationComponentData portal = Entity("Portal").Get<AnimationComponentData>();
             Assert.Equal(portal.max_frame - 1, portal.current_frame);
             Assert.True(Entity("HubAfter").Get<SpriteComponentData>().a > 1);
+            Assert.Single(engine.Lines.FindAll(line => line.Contains("Portal_BGM"))); // once, not every frame after the fade
             Assert.True(Active("Text0"));
             RunTo(430);
             Assert.True(Position("RevealStrip").x >= 40f && Active("ContinueIndicator"));

@@ -123,6 +123,19 @@ namespace CSharpScripts.Tests
         }
 
         [Fact]
+        public void NoOnTheQuitQuestionLeavesTheControlsPopUpOutOfIt()
+        {
+            // quit, No; then the controls pop-up, right and enter close it
+            Start("scenes/menus/UIManager.scene", "2 hold W\n4 hold ENTER\n6 hold A\n8 hold ENTER\n10 hold S\n12 hold ENTER\n14 hold D\n16 hold ENTER");
+            RunTo(15);
+            Assert.True(Active("popUpMenu"));
+            Assert.False(Active("quitMenu"));
+            Assert.Equal(2, engine.Lines.FindAll(line => line.Contains("Menu_Fade")).Count); // the quit question's, the pop-up's
+            RunTo(16);
+            Assert.False(Printed("ExitApplication") || Active("popUpMenu"));
+        }
+
+        [Fact]
         public void EnterOnPlayStartsTheGame()
         {
             Start("scenes/menus/UIManager.scene", "2 hold ENTER");
@@ -173,6 +186,11 @@ namespace CSharpScripts.Tests
             Assert.True(Printed("[18] Pause StopAllSFX"));
             Assert.False(SceneManager.isPaused);
             Assert.True(Printed("[18] ChangeScene \"MainMenu.scn\""));
+
+            // Restart, escape from its question; paused again, Quit goes to the main menu
+            Start("scenes/menus/PauseMenu.scene", "2 hold ESCAPE\n4 hold DOWN\n6 hold X\n8 hold ESCAPE\n10 hold ESCAPE\n12 hold UP\n14 hold X\n16 hold X");
+            RunTo(16);
+            Assert.True(Printed("[16] ChangeScene \"MainMenu.scn\""));
         }
         [Fact]
         public void OptionsSliderThenCreditsAfterItsQuestion()
@@ -226,6 +244,20 @@ namespace CSharpScripts.Tests
             Assert.False(Active("Quitqn"));
             RunTo(30);
             Assert.True(Printed("[30] ExitApplication"));
+        }
+
+        [Fact]
+        public void EscapeFromTheQuitQuestionClosesItAndPausingAgainShowsThePauseMenu()
+        {
+            Start("scenes/menus/GameScreenUIManager.scene", "2 hold ESCAPE\n4 hold S\n6 hold S\n8 hold S\n10 hold ENTER\n12 hold ESCAPE\n14 hold ESCAPE");
+            RunTo(11);
+            Assert.True(Active("Quitqn") && Active("YesHighlight"));
+            RunTo(12);
+            Assert.False(SceneManager.isPaused);
+            Assert.False(Active("Quitqn") || Active("YesHighlight") || Active("No"));
+            RunTo(14);
+            Assert.True(Active("PauseMenu") && Active("QuitHighlight"));
+            Assert.False(Active("Quitqn"));
         }
     }
 

@@ -89,7 +89,7 @@ namespace CSharpScripts.Scripts
                 }
 
             } else {
-                if (exitVent.GetIsOpened())
+                if (exitVent.GetIsOpened() || guardEntityList.Exists(guard => guard.GetScript<GuardBehaviour>().m_HasBeenPossessedBefore))
                 {
                     return;
                 }

@@ -132,6 +132,9 @@ namespace CSharpScripts.Scripts
             if(activate == false)
             {
                 activate = true;
+            }
+            if(!m_ButtonList.Contains(button))
+            {
                 m_ButtonList.Add(button);
             }
         }

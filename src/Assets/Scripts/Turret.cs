@@ -116,6 +116,7 @@ namespace CSharpScripts.Scripts
             // locked on
             if (leftDist < turnSpeed || rightDist < turnSpeed)
             {
+                offsetTransform.translate = RotateAroundPoint(selfTransform.translate, originRad - selfTransform.rotation, offsetTransform.translate);
                 selfTransform.rotation = (float)originRad;
                 if (shootTimer > shootDelay)
                 {
@@ -128,7 +129,7 @@ namespace CSharpScripts.Scripts
                 selfTransform.rotation -= (float)turnSpeed;
                 offsetTransform.translate = RotateAroundPoint(
                     selfTransform.translate,
-                    originRad,
+                    -turnSpeed,
                     offsetTransform.translate);
             }
             else
@@ -136,7 +137,7 @@ namespace CSharpScripts.Scripts
                 selfTransform.rotation += (float)turnSpeed;
                 offsetTransform.translate = RotateAroundPoint(
                     selfTransform.translate,
-                    originRad,
+                    turnSpeed,
                     offsetTransform.translate);
             }
         }

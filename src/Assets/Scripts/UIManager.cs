@@ -16,6 +16,8 @@ namespace CSharpScripts.Scripts
 
         bool fxPlay = false;
 
+        bool fadeFxPlay = false;
+
         public Entity playButton;
 
         public Entity playButtonHighlight;
@@ -317,6 +319,7 @@ namespace CSharpScripts.Scripts
                         qButtonShft.SetActive(true);
 
                         GetComponent<AudioComponent>().PlaySFX("Menu_Fade");
+                        fadeFxPlay = true;
                     }
                     else if (uiElements == 1)
                     {
@@ -382,7 +385,11 @@ namespace CSharpScripts.Scripts
                     shftButton.SetActive(true);
                     qButtonShft.SetActive(true);
 
-                    GetComponent<AudioComponent>().PlaySFX("Menu_Fade");
+                    if (!fadeFxPlay)
+                    {
+                        GetComponent<AudioComponent>().PlaySFX("Menu_Fade");
+                        fadeFxPlay = true;
+                    }
                     if (Input.IsKeyTriggered(enter))
                     {
                         quitButtonHighlight.SetActive(false);
@@ -407,6 +414,7 @@ namespace CSharpScripts.Scripts
                         shftButton.SetActive(false);
                         qButtonShft.SetActive(false);
                         inExitConfirmation = false;
+                        fadeFxPlay = false;
                         GetComponent<AudioComponent>().PlaySFX("Menu_Fade");
 
                     }
@@ -428,6 +436,7 @@ namespace CSharpScripts.Scripts
                         backButtonHighlight.SetActive(false);
                         noButtonHighlight.SetActive(false);
                         inExitConfirmation = false;
+                        inExitMenu = false;
                     }
                 }
                 else if (uiElements == 6)

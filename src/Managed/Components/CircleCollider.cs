@@ -58,7 +58,7 @@ namespace CSharpScripts.ManagedCodes.Components
             }
             set { SetCenterCircle_Native(entity.ID, ref value); }
         }
-        private float radius
+        public float radius
         {
             get
             {

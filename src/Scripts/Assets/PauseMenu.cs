@@ -195,6 +195,8 @@ namespace CSharpScripts.Scripts
                 SceneManager.isPaused = !SceneManager.isPaused;
                 currentButton = MainMenuActiveButton.Resume;
                 currentMenuState = MenuState.MainMenu;
+                isRestart = false;
+                isCredits = false;
                 InputManager.GetScript<InputManager>().ToggleControls(!isPaused);
             }
 

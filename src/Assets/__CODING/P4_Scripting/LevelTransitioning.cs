@@ -36,6 +36,7 @@ namespace CSharpScripts.Scripts
         int currentTextIndex = 0;
 
         bool hasPlayedCinematic;
+        bool hasTriggeredCinematic;
         bool hasPlayedPortalAnimation;
 
         bool showText = false;
@@ -61,8 +62,12 @@ namespace CSharpScripts.Scripts
         {
             if (blackOverlay.GetComponent<SpriteComponent>().a <= 0)
             {
-                cinematicEffect.TriggerCinematicEffect();
-                audioComponent.PlaySFX("Portal_BGM");
+                if (!hasTriggeredCinematic)
+                {
+                    cinematicEffect.TriggerCinematicEffect();
+                    audioComponent.PlaySFX("Portal_BGM");
+                    hasTriggeredCinematic = true;
+                }
             }
             else
             {

@@ -91,6 +91,7 @@ namespace CSharpScripts.Scripts {
                 if (!SceneManager.isPaused)
                 {
                     HowToPlayScreenFlag = false;
+                    QuitQnFlag = false;
                 }
             }
 
@@ -225,6 +226,11 @@ namespace CSharpScripts.Scripts {
                 QuitHighlight.SetActive(false);
                 BackHighlight.SetActive(false);
                 HowToPlayScreen.SetActive(false);
+                Quitqn.SetActive(false);
+                Yes.SetActive(false);
+                YesHighlight.SetActive(false);
+                No.SetActive(false);
+                NoHighlight.SetActive(false);
             }
 
 
