@@ -7,7 +7,7 @@ namespace CSharpScripts.Scripts
     {
         protected AnimationComponent anim;
 
-        protected RigidBody c;
+        protected RigidBody rigidBody;
 
         public EntityType entityType = EntityType.Entity;
         public enum EntityType
@@ -46,7 +46,7 @@ namespace CSharpScripts.Scripts
         {
             //Initializing the Components.
             anim = GetComponent<AnimationComponent>();
-            c = GetComponent<RigidBody>();
+            rigidBody = GetComponent<RigidBody>();
         }
 
         public override void Update()
@@ -60,12 +60,12 @@ namespace CSharpScripts.Scripts
                 case (int)Actions.moveLeft:
                     anim.animation_state = ANIMATION_STATE.WALK;
                     anim.is_playing = true;
-                    c.force = new Vector2D(-5f, 0f);
+                    rigidBody.force = new Vector2D(-5f, 0f);
                     break;
                 case (int)Actions.moveRight:
                     anim.animation_state = ANIMATION_STATE.WALK;
                     anim.is_playing = true;
-                    c.force = new Vector2D(5f, 0f);
+                    rigidBody.force = new Vector2D(5f, 0f);
                     break;
             }
         }

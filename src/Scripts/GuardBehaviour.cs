@@ -114,7 +114,7 @@ namespace CSharpScripts.Scripts
 
                 transform.translate = new Vector2D(path.First().position.x, path.First().position.y);
 
-                c.velocity = new Vector2D(0.0f, 0.0f);
+                rigidBody.velocity = new Vector2D(0.0f, 0.0f);
 
                 firstFrame = false;
 
@@ -203,7 +203,7 @@ namespace CSharpScripts.Scripts
                             }
                             sprite.flipX = true;
                             m_faceDir = Vector2D.left();
-                            c.velocity = new Vector2D { x = (-1.0f * moveSpeed * (float)Time.deltaTime), y = c.velocity.y };
+                            rigidBody.velocity = new Vector2D { x = (-1.0f * moveSpeed * (float)Time.deltaTime), y = rigidBody.velocity.y };
                         }
                         break;
                     case 3:
@@ -232,7 +232,7 @@ namespace CSharpScripts.Scripts
                             }
                             sprite.flipX = false;
                             m_faceDir = Vector2D.right();
-                            c.velocity = new Vector2D { x = (1.0f * moveSpeed * (float)Time.deltaTime), y = c.velocity.y };
+                            rigidBody.velocity = new Vector2D { x = (1.0f * moveSpeed * (float)Time.deltaTime), y = rigidBody.velocity.y };
                         }
                         break;
                     case 4:
@@ -258,7 +258,7 @@ namespace CSharpScripts.Scripts
 
                             }
                             anim.is_playing = true;
-                            c.velocity = new Vector2D { x = 0.0f, y = c.velocity.y };
+                            rigidBody.velocity = new Vector2D { x = 0.0f, y = rigidBody.velocity.y };
                         }
                         break;
                     case 2:
@@ -282,11 +282,11 @@ namespace CSharpScripts.Scripts
                             path = waypointManager.GetScript<WaypointManager>().GetPath(currentPathNO);
                             nextPathIDX = 0;
 
-                            float vY = c.velocity.y;
+                            float vY = rigidBody.velocity.y;
 
-                            c.velocity = Vector2D.NormalizeVector(path[nextPathIDX].position - transform.translate) * moveSpeed * (float)Time.deltaTime;
+                            rigidBody.velocity = Vector2D.NormalizeVector(path[nextPathIDX].position - transform.translate) * moveSpeed * (float)Time.deltaTime;
 
-                            c.velocity = new Vector2D(c.velocity.x, vY);
+                            rigidBody.velocity = new Vector2D(rigidBody.velocity.x, vY);
                         }
                         ChangeX();
                         anim.animation_state = ANIMATION_STATE.WALK;
@@ -332,7 +332,7 @@ namespace CSharpScripts.Scripts
                             spottedEmote.SetActive(true);
                             delayBeforeChasingTimer += (float)Time.deltaTime;
 
-                            c.velocity = Vector2D.zero();
+                            rigidBody.velocity = Vector2D.zero();
 
                             anim.animation_state = ANIMATION_STATE.ACTION_TWO;
 
@@ -375,17 +375,17 @@ namespace CSharpScripts.Scripts
                         {
                             if (Vector2D.Magnitude(alertTransform.translate - transform.translate) >= 1.0f)
                             {
-                                float vY = c.velocity.y;
+                                float vY = rigidBody.velocity.y;
                                                                 
-                                c.velocity = Vector2D.NormalizeVector(alertTransform.translate - transform.translate) * moveSpeed * 1.5f * (float)Time.deltaTime;
+                                rigidBody.velocity = Vector2D.NormalizeVector(alertTransform.translate - transform.translate) * moveSpeed * 1.5f * (float)Time.deltaTime;
 
-                                c.velocity = new Vector2D(c.velocity.x, vY);
+                                rigidBody.velocity = new Vector2D(rigidBody.velocity.x, vY);
 
                                 anim.animation_state = ANIMATION_STATE.WALK;
                             }
                             else
                             {
-                                c.velocity = Vector2D.zero();
+                                rigidBody.velocity = Vector2D.zero();
                                 anim.animation_state = ANIMATION_STATE.IDLE;
                                 currentAIState = AIStates.IDLE;
                                 countdownAlertBackToPatrol = true;
@@ -479,7 +479,7 @@ namespace CSharpScripts.Scripts
 
             if (decayPercentage >= 1.0f)
             {
-                c.SetActive(false);
+                rigidBody.SetActive(false);
                 GetComponent<BoxCollider>().SetActive(false);
                 withered = true;
             }
@@ -558,17 +558,17 @@ namespace CSharpScripts.Scripts
         {
             if (Vector2D.Magnitude(path[nextPathIDX].position - transform.translate) >= 0.1f)
             {
-                float vY = c.velocity.y;
+                float vY = rigidBody.velocity.y;
 
-                c.velocity = Vector2D.NormalizeVector(path[nextPathIDX].position - transform.translate) * moveSpeed * (float)Time.deltaTime;
+                rigidBody.velocity = Vector2D.NormalizeVector(path[nextPathIDX].position - transform.translate) * moveSpeed * (float)Time.deltaTime;
 
-                c.velocity = new Vector2D(c.velocity.x, vY);
+                rigidBody.velocity = new Vector2D(rigidBody.velocity.x, vY);
             }
             else
             {
                 if (!hasIdledOnce)
                 {
-                    c.velocity = Vector2D.zero();
+                    rigidBody.velocity = Vector2D.zero();
                     currentAIState = AIStates.IDLE;
                     countdownIdleToPatrol = true;
                     hasIdledOnce = true;
@@ -605,11 +605,11 @@ namespace CSharpScripts.Scripts
 
             }
 
-            float vY = c.velocity.y;
+            float vY = rigidBody.velocity.y;
 
-            c.velocity = Vector2D.NormalizeVector(path[nextPathIDX].position - transform.translate) * moveSpeed * (float)Time.deltaTime;
+            rigidBody.velocity = Vector2D.NormalizeVector(path[nextPathIDX].position - transform.translate) * moveSpeed * (float)Time.deltaTime;
 
-            c.velocity = new Vector2D(c.velocity.x, vY);
+            rigidBody.velocity = new Vector2D(rigidBody.velocity.x, vY);
 
             ChangeX();
 
@@ -629,11 +629,11 @@ namespace CSharpScripts.Scripts
             nextPathIDX = 0;
             currentAIState = AIStates.WALK;
 
-            float vY = c.velocity.y;
+            float vY = rigidBody.velocity.y;
 
-            c.velocity = Vector2D.NormalizeVector(path[nextPathIDX].position - transform.translate) * moveSpeed * (float)Time.deltaTime;
+            rigidBody.velocity = Vector2D.NormalizeVector(path[nextPathIDX].position - transform.translate) * moveSpeed * (float)Time.deltaTime;
 
-            c.velocity = new Vector2D(c.velocity.x, vY);
+            rigidBody.velocity = new Vector2D(rigidBody.velocity.x, vY);
 
         }
 
@@ -649,7 +649,7 @@ namespace CSharpScripts.Scripts
                 countdownAlertBackToPatrol = false;
                 alertTransform = target;
 
-                c.velocity = Vector2D.zero();
+                rigidBody.velocity = Vector2D.zero();
                 anim.animation_state = ANIMATION_STATE.IDLE;
 
                 if (target.translate.x < transform.translate.x)
@@ -668,7 +668,7 @@ namespace CSharpScripts.Scripts
 
         private void ChaseTarget()
         {
-            c.velocity = m_faceDir * moveSpeed * (float)Time.deltaTime;
+            rigidBody.velocity = m_faceDir * moveSpeed * (float)Time.deltaTime;
 
             anim.animation_state = ANIMATION_STATE.WALK;
 
@@ -678,16 +678,16 @@ namespace CSharpScripts.Scripts
             {
                 if (Vector2D.Magnitude(targetTransform.translate - transform.translate) <= m_viewRange)
                 {
-                    float vY = c.velocity.y;
+                    float vY = rigidBody.velocity.y;
                     // Chase logic
-                    c.velocity = Vector2D.NormalizeVector(targetTransform.translate - transform.translate) * moveSpeed * 1.5f * (float)Time.deltaTime;
+                    rigidBody.velocity = Vector2D.NormalizeVector(targetTransform.translate - transform.translate) * moveSpeed * 1.5f * (float)Time.deltaTime;
 
-                    c.velocity = new Vector2D(c.velocity.x, vY);
+                    rigidBody.velocity = new Vector2D(rigidBody.velocity.x, vY);
 
                     ChangeX();
                     if (Vector2D.Magnitude(targetTransform.translate - transform.translate) <= m_killRange)
                     {
-                        c.velocity = Vector2D.zero();
+                        rigidBody.velocity = Vector2D.zero();
                         currentAIState = AIStates.ATTACK;
                     }
                 }
@@ -741,16 +741,16 @@ namespace CSharpScripts.Scripts
 
         private void ChangeX()
         {
-            if (c.velocity.x > 0)
+            if (rigidBody.velocity.x > 0)
             {
                 sprite.flipX = false;
             }
-            else if (c.velocity.x < 0)
+            else if (rigidBody.velocity.x < 0)
             {
                 sprite.flipX = true;
             }
-            c.velocity = new Vector2D(c.velocity.x, 0);
-            m_faceDir = Vector2D.NormalizeVector(new Vector2D(c.velocity.x, 0));
+            rigidBody.velocity = new Vector2D(rigidBody.velocity.x, 0);
+            m_faceDir = Vector2D.NormalizeVector(new Vector2D(rigidBody.velocity.x, 0));
         }
         public void SetInteractableConsole(Entity newConsole)
         {

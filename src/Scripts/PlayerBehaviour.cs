@@ -168,7 +168,7 @@ namespace CSharpScripts.Scripts
 
         public override void Behaviour(int act)
         {
-            if (this.possessedEntity == null && c != null)
+            if (this.possessedEntity == null && rigidBody != null)
             {
                 if (!withering)
                 {
@@ -183,18 +183,18 @@ namespace CSharpScripts.Scripts
                             }
                             if (m_moveRight) //slide effect
                             {
-                                c.velocity = new Vector2D(c.velocity.x / 5, c.velocity.y);
+                                rigidBody.velocity = new Vector2D(rigidBody.velocity.x / 5, rigidBody.velocity.y);
                                 m_moveRight = false;
                             }
-                            Vector2D moveForceLeft = new Vector2D(-MOVE_FORCE / c.mass * (float)Time.deltaTime, 0.0f);
+                            Vector2D moveForceLeft = new Vector2D(-MOVE_FORCE / rigidBody.mass * (float)Time.deltaTime, 0.0f);
                            
-                            if (c.velocity.x + moveForceLeft.x > -SPEED_CAP)
+                            if (rigidBody.velocity.x + moveForceLeft.x > -SPEED_CAP)
                             {
-                                c.velocity = c.velocity + moveForceLeft;
+                                rigidBody.velocity = rigidBody.velocity + moveForceLeft;
 
-                                if (c.velocity.x < -SPEED_CAP)
+                                if (rigidBody.velocity.x < -SPEED_CAP)
                                 {
-                                    c.velocity = new Vector2D(-SPEED_CAP, c.velocity.y);
+                                    rigidBody.velocity = new Vector2D(-SPEED_CAP, rigidBody.velocity.y);
                                 }
                             }
 
@@ -211,19 +211,19 @@ namespace CSharpScripts.Scripts
                             }
                             if (!m_moveRight) //slide effect
                             {
-                                c.velocity = new Vector2D(c.velocity.x / 5, c.velocity.y);
+                                rigidBody.velocity = new Vector2D(rigidBody.velocity.x / 5, rigidBody.velocity.y);
                                 m_moveRight = true;
                             }
 
-                            Vector2D moveForceRight = new Vector2D(MOVE_FORCE / c.mass * (float)Time.deltaTime, 0.0f);
+                            Vector2D moveForceRight = new Vector2D(MOVE_FORCE / rigidBody.mass * (float)Time.deltaTime, 0.0f);
 
-                            if (c.velocity.x + moveForceRight.x < SPEED_CAP)
+                            if (rigidBody.velocity.x + moveForceRight.x < SPEED_CAP)
                             {             
-                                c.velocity = c.velocity + moveForceRight;
+                                rigidBody.velocity = rigidBody.velocity + moveForceRight;
 
-                                if (c.velocity.x > SPEED_CAP)
+                                if (rigidBody.velocity.x > SPEED_CAP)
                                 {
-                                    c.velocity = new Vector2D(SPEED_CAP, c.velocity.y);
+                                    rigidBody.velocity = new Vector2D(SPEED_CAP, rigidBody.velocity.y);
                                 }                           
                             }
 
@@ -239,7 +239,7 @@ namespace CSharpScripts.Scripts
                                 audioComponent.PlaySFX("Jump");
                                 Vector2D f_ret = Vector2D.zero();
                                 isJumping = true;
-                                prevSpeed = c.velocity;
+                                prevSpeed = rigidBody.velocity;
                             }
                             break;
 
@@ -276,10 +276,10 @@ namespace CSharpScripts.Scripts
                         case IDLE:
                             if (!isJumping && !isFalling && !tryPossess)
                             {
-                                Vector2D c_velocity = c.velocity;
-                                c_velocity.x = 0;
+                                Vector2D velocity = rigidBody.velocity;
+                                velocity.x = 0;
                                 if(!isKnockBack)
-                                    c.velocity = c_velocity;
+                                    rigidBody.velocity = velocity;
                                 if (this.anim.animation_state != ANIMATION_STATE.ACTION_FOUR && this.anim.animation_state != ANIMATION_STATE.ACTION_FIVE)
                                 {
                                     anim.animation_state = ANIMATION_STATE.IDLE;
@@ -300,7 +300,7 @@ namespace CSharpScripts.Scripts
         private void CheckFalling()
         {
             //apply variable gravity for falling effect
-            if (c.velocity.y < 0 && prevSpeed.y > c.velocity.y && !isFalling)
+            if (rigidBody.velocity.y < 0 && prevSpeed.y > rigidBody.velocity.y && !isFalling)
             {
                 isFalling = true;
                 if(this.anim.animation_state != ANIMATION_STATE.ACTION_TWO)
@@ -311,7 +311,7 @@ namespace CSharpScripts.Scripts
             if (isFalling && !isJumping)
             {
                 m_currentJumpTime += (float)Time.deltaTime;
-                if (c.velocity.y > prevSpeed.y || c.velocity.y == 0)
+                if (rigidBody.velocity.y > prevSpeed.y || rigidBody.velocity.y == 0)
                 {
                     isFalling = false;
                     if(this.anim.animation_state != ANIMATION_STATE.ACTION_THREE)
@@ -322,12 +322,12 @@ namespace CSharpScripts.Scripts
                 }
                 else
                 {
-                    c.velocity = new Vector2D(c.velocity.x, m_variableGravity * m_currentJumpTime);
-                    if (Vector2D.Magnitude(c.velocity) > SPEED_CAP)
-                        c.velocity = c.velocity * SPEED_CAP / Vector2D.Magnitude(c.velocity);
+                    rigidBody.velocity = new Vector2D(rigidBody.velocity.x, m_variableGravity * m_currentJumpTime);
+                    if (Vector2D.Magnitude(rigidBody.velocity) > SPEED_CAP)
+                        rigidBody.velocity = rigidBody.velocity * SPEED_CAP / Vector2D.Magnitude(rigidBody.velocity);
                 }
             }
-            prevSpeed = c.velocity;
+            prevSpeed = rigidBody.velocity;
             if(this.anim.animation_state == ANIMATION_STATE.ACTION_TWO || this.anim.animation_state == ANIMATION_STATE.ACTION_THREE)
             {
                 if (this.anim.current_frame == this.anim.max_frame - 1)
@@ -355,26 +355,26 @@ namespace CSharpScripts.Scripts
                             }
 
                             //velocity
-                            c.velocity = new Vector2D(c.velocity.x, m_jumpSpeed + m_variableGravity * m_currentJumpTime);
-                            if (Vector2D.Magnitude(c.velocity) > SPEED_CAP)
-                                c.velocity = c.velocity * SPEED_CAP / Vector2D.Magnitude(c.velocity);
+                            rigidBody.velocity = new Vector2D(rigidBody.velocity.x, m_jumpSpeed + m_variableGravity * m_currentJumpTime);
+                            if (Vector2D.Magnitude(rigidBody.velocity) > SPEED_CAP)
+                                rigidBody.velocity = rigidBody.velocity * SPEED_CAP / Vector2D.Magnitude(rigidBody.velocity);
                             break;
                         }
                     case ANIMATION_STATE.ACTION_TWO:
                         {
-                            if (c.velocity.y > prevSpeed.y)
+                            if (rigidBody.velocity.y > prevSpeed.y)
                             {
                                 anim.animation_state = ANIMATION_STATE.ACTION_THREE;
                                 anim.is_playing = true;
                             }
-                            c.velocity = new Vector2D(c.velocity.x, m_jumpSpeed + m_variableGravity * m_currentJumpTime);
-                            if (Vector2D.Magnitude(c.velocity) > SPEED_CAP)
-                                c.velocity = c.velocity * SPEED_CAP / Vector2D.Magnitude(c.velocity);
+                            rigidBody.velocity = new Vector2D(rigidBody.velocity.x, m_jumpSpeed + m_variableGravity * m_currentJumpTime);
+                            if (Vector2D.Magnitude(rigidBody.velocity) > SPEED_CAP)
+                                rigidBody.velocity = rigidBody.velocity * SPEED_CAP / Vector2D.Magnitude(rigidBody.velocity);
                             break;
                         }
                     case ANIMATION_STATE.ACTION_THREE:
                         {
-                            if (c.velocity.y >= prevSpeed.y || c.velocity.y == 0)
+                            if (rigidBody.velocity.y >= prevSpeed.y || rigidBody.velocity.y == 0)
                             {
                                 isJumping = false;
                                 if (isFalling)
@@ -382,7 +382,7 @@ namespace CSharpScripts.Scripts
                                     isFalling = false;
                                 }
                                 m_currentJumpTime = 0.0f;
-                                c.velocity = new Vector2D(c.velocity.x, 0); //for jump demo
+                                rigidBody.velocity = new Vector2D(rigidBody.velocity.x, 0); //for jump demo
                                 Debug.Log("stopped jump");
                             }
                             break;
@@ -394,7 +394,7 @@ namespace CSharpScripts.Scripts
                     this.anim.is_playing = false;
                 }
 
-                prevSpeed = c.velocity;
+                prevSpeed = rigidBody.velocity;
             }
         }
 
@@ -532,8 +532,8 @@ namespace CSharpScripts.Scripts
                     possessedEntity = possessedGuard;
 
                     //turn off gravity for player
-                    c.useGravity = false;
-                    c.velocity = Vector2D.zero();
+                    rigidBody.useGravity = false;
+                    rigidBody.velocity = Vector2D.zero();
                     Debug.Log("grav removved");
                     GetComponent<BoxCollider>().SetActive(false);
                     tryPossess = false;
@@ -546,7 +546,7 @@ namespace CSharpScripts.Scripts
         {
             camScript.CameraShake();
             isKnockBack = true;
-            c.force = new Vector2D(100.0f * dir.x, 100.0f);
+            rigidBody.force = new Vector2D(100.0f * dir.x, 100.0f);
         }
 
         public bool GetPossessedState()
@@ -571,8 +571,8 @@ namespace CSharpScripts.Scripts
         {
             GetComponent<BoxCollider>().SetActive(true);
             transform.translate = possessedEntity.GetComponent<Transform>().translate - possessedEntity.GetScript<GuardBehaviour>().GetFaceDir();
-            c.velocity = Vector2D.zero();
-            c.useGravity = true;
+            rigidBody.velocity = Vector2D.zero();
+            rigidBody.useGravity = true;
             anim.animation_state = ANIMATION_STATE.IDLE;
             possessedEntity.GetScript<GuardBehaviour>().SetToGrey();
             possessedState = false;

@@ -75,7 +75,7 @@ namespace CSharpScripts.Scripts
                         {
                             anim.animation_state = ANIMATION_STATE.IDLE;
                             anim.is_playing = true;
-                            c.velocity = Vector2D.zero();
+                            rigidBody.velocity = Vector2D.zero();
                         }
                         break;
                 } 
