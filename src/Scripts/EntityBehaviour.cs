@@ -34,12 +34,12 @@ namespace CSharpScripts.Scripts
         // the actions that Behaviour(act) is given, as PlayerManager sends them (the order of Actions)
         public const int JUMP = (int)Actions.moveUp;
         public const int MOVE_LEFT = (int)Actions.moveLeft;
-        public const int SWITCH_UP = (int)Actions.moveDown;
+        public const int SWITCH_DOWN = (int)Actions.moveDown;
         public const int MOVE_RIGHT = (int)Actions.moveRight;
         public const int TRY_POSSESS = (int)Actions.interact;
         public const int UNPOSSESS = (int)Actions.holdInteract;
         public const int SWITCH = (int)Actions.swap;
-        public const int SWITCH_DOWN = (int)Actions.special;
+        public const int SWITCH_UP = (int)Actions.special;
         public const int IDLE = (int)Actions.NULL;
 
         public override void Init()
@@ -57,12 +57,12 @@ namespace CSharpScripts.Scripts
         {
             switch (act)
             {
-                case (int)Actions.moveLeft:
+                case MOVE_LEFT:
                     anim.animation_state = ANIMATION_STATE.WALK;
                     anim.is_playing = true;
                     rigidBody.force = new Vector2D(-5f, 0f);
                     break;
-                case (int)Actions.moveRight:
+                case MOVE_RIGHT:
                     anim.animation_state = ANIMATION_STATE.WALK;
                     anim.is_playing = true;
                     rigidBody.force = new Vector2D(5f, 0f);

@@ -177,7 +177,7 @@ namespace CSharpScripts.Scripts
                 TouchingBox();
                 switch (act)
                 {
-                    case 1:
+                    case MOVE_LEFT:
                         {
                             if (m_pushing)
                             {
@@ -206,7 +206,7 @@ namespace CSharpScripts.Scripts
                             rigidBody.velocity = new Vector2D { x = (-1.0f * moveSpeed * (float)Time.deltaTime), y = rigidBody.velocity.y };
                         }
                         break;
-                    case 3:
+                    case MOVE_RIGHT:
                         {
                             if (m_pushing)
                             {
@@ -235,7 +235,7 @@ namespace CSharpScripts.Scripts
                             rigidBody.velocity = new Vector2D { x = (1.0f * moveSpeed * (float)Time.deltaTime), y = rigidBody.velocity.y };
                         }
                         break;
-                    case 4:
+                    case TRY_POSSESS:
                         {
                             if (nearDoor)
                             {
@@ -246,7 +246,7 @@ namespace CSharpScripts.Scripts
                             }
                         }
                         break;
-                    case 8:
+                    case IDLE:
                         {
                             if (possessed)
                             {
@@ -261,7 +261,7 @@ namespace CSharpScripts.Scripts
                             rigidBody.velocity = new Vector2D { x = 0.0f, y = rigidBody.velocity.y };
                         }
                         break;
-                    case 2:
+                    case SWITCH_DOWN:
 
                         break;
                 }

@@ -94,7 +94,7 @@ namespace CSharpScripts.Scripts
                 if(Guard2.GetScript<GuardBehaviour>() != null)
                     guards.Add(Guard2);
 
-            health = 3;
+            health = DEFAULT_HEALTH;
             
             m_variableGravity = -m_jumpSpeed/m_jumpHalfTime;
         }
@@ -442,7 +442,7 @@ namespace CSharpScripts.Scripts
         {
             if (Input.IsKeyPressed(Keycode.PE_KEY_7))
             {
-                health = 3;
+                health = DEFAULT_HEALTH;
                 m_VignetteHitCountOne.SetActive(false);
                 m_VignetteHitCountTwo.SetActive(false);
             }
@@ -471,7 +471,7 @@ namespace CSharpScripts.Scripts
 
         public void FullHeal()
         {
-            health = 3;
+            health = DEFAULT_HEALTH;
             m_VignetteHitCountOne.SetActive(false);
             m_VignetteHitCountTwo.SetActive(false);
         }

@@ -76,16 +76,16 @@ namespace CSharpScripts.Scripts
                     if (m_currentlyControlledEntity != m_player)
                     {
                         if (!m_currentlyControlledEntity.GetScript<GuardBehaviour>().GetPossessedAni())
-                            m_currentlyControlledEntityBehaviour.Behaviour(8);
+                            m_currentlyControlledEntityBehaviour.Behaviour(EntityBehaviour.IDLE);
                     }
                     else
-                        m_currentlyControlledEntityBehaviour.Behaviour(8);
+                        m_currentlyControlledEntityBehaviour.Behaviour(EntityBehaviour.IDLE);
                 }
                 else
                 {
                     for (int i = 0; i < m_controllableEntities.Count; ++i)
                     {
-                        m_controllableEntities[i].Behaviour(8);
+                        m_controllableEntities[i].Behaviour(EntityBehaviour.IDLE);
                     }
                 }
             }
@@ -97,7 +97,7 @@ namespace CSharpScripts.Scripts
                     {
                         case InputManager.Actions.moveUp:
                             if (!m_mindControlMode)
-                                m_currentlyControlledEntityBehaviour.Behaviour(0);
+                                m_currentlyControlledEntityBehaviour.Behaviour(EntityBehaviour.JUMP);
                             break;
                         case InputManager.Actions.moveLeft:
                             if (!m_mindControlMode)
@@ -105,16 +105,16 @@ namespace CSharpScripts.Scripts
                                 if (m_currentlyControlledEntity != m_player)
                                 {
                                     if (!m_currentlyControlledEntity.GetScript<GuardBehaviour>().GetPossessedAni())
-                                        m_currentlyControlledEntityBehaviour.Behaviour(1);
+                                        m_currentlyControlledEntityBehaviour.Behaviour(EntityBehaviour.MOVE_LEFT);
                                 }
                                 else
-                                    m_currentlyControlledEntityBehaviour.Behaviour(1);
+                                    m_currentlyControlledEntityBehaviour.Behaviour(EntityBehaviour.MOVE_LEFT);
                             }
                             else
                             {
                                 for (int i = 0; i < m_controllableEntities.Count; ++i)
                                 {
-                                    m_controllableEntities[i].Behaviour(1);
+                                    m_controllableEntities[i].Behaviour(EntityBehaviour.MOVE_LEFT);
 
                                 }
                             }
@@ -128,16 +128,16 @@ namespace CSharpScripts.Scripts
                                 if (m_currentlyControlledEntity != m_player)
                                 {
                                     if (!m_currentlyControlledEntity.GetScript<GuardBehaviour>().GetPossessedAni())
-                                        m_currentlyControlledEntityBehaviour.Behaviour(3);
+                                        m_currentlyControlledEntityBehaviour.Behaviour(EntityBehaviour.MOVE_RIGHT);
                                 }
                                 else
-                                    m_currentlyControlledEntityBehaviour.Behaviour(3);
+                                    m_currentlyControlledEntityBehaviour.Behaviour(EntityBehaviour.MOVE_RIGHT);
                             }
                             else
                             {
                                 for (int i = 0; i < m_controllableEntities.Count; ++i)
                                 {
-                                    m_controllableEntities[i].Behaviour(3);
+                                    m_controllableEntities[i].Behaviour(EntityBehaviour.MOVE_RIGHT);
 
                                 }
                             }
@@ -151,16 +151,16 @@ namespace CSharpScripts.Scripts
                                 if (m_currentlyControlledEntity != m_player)
                                 {
                                     if (!m_currentlyControlledEntity.GetScript<GuardBehaviour>().GetPossessedAni())
-                                        m_currentlyControlledEntityBehaviour.Behaviour(4);
+                                        m_currentlyControlledEntityBehaviour.Behaviour(EntityBehaviour.TRY_POSSESS);
                                 }
                                 else
-                                    m_currentlyControlledEntityBehaviour.Behaviour(4);
+                                    m_currentlyControlledEntityBehaviour.Behaviour(EntityBehaviour.TRY_POSSESS);
                             }
                             else
                             {
                                 for (int i = 0; i < m_controllableEntities.Count; ++i)
                                 {
-                                    m_controllableEntities[i].Behaviour(4);
+                                    m_controllableEntities[i].Behaviour(EntityBehaviour.TRY_POSSESS);
 
                                 }
                             }
@@ -216,16 +216,16 @@ namespace CSharpScripts.Scripts
                                 if (m_currentlyControlledEntity != m_player)
                                 {
                                     if (!m_currentlyControlledEntity.GetScript<GuardBehaviour>().GetPossessedAni())
-                                        m_currentlyControlledEntityBehaviour.Behaviour(4);
+                                        m_currentlyControlledEntityBehaviour.Behaviour(EntityBehaviour.TRY_POSSESS);
                                 }
                                 else
-                                    m_currentlyControlledEntityBehaviour.Behaviour(4);
+                                    m_currentlyControlledEntityBehaviour.Behaviour(EntityBehaviour.TRY_POSSESS);
                             }
                             else
                             {
                                 for (int i = 0; i < m_controllableEntities.Count; ++i)
                                 {
-                                    m_controllableEntities[i].Behaviour(4);
+                                    m_controllableEntities[i].Behaviour(EntityBehaviour.TRY_POSSESS);
 
                                 }
                             }
@@ -248,12 +248,12 @@ namespace CSharpScripts.Scripts
                 if (camComponent.zoomedIn && camComponent.zoom > camFollow.maxZoomMagnification)
                 {
                     Debug.Log(camComponent.zoom);
-                    camComponent.zoom -= (float)(1 * ManagedCodes.Time.deltaTime);
+                    camComponent.zoom -= (float)(CameraFollow.ZOOM_SPEED * ManagedCodes.Time.deltaTime);
                 }
                 else if (!camComponent.zoomedIn && camComponent.zoom < camFollow.defaultZoomMagnification)
                 {
                     Debug.Log(camComponent.zoom);
-                    camComponent.zoom += (float)(1 * ManagedCodes.Time.deltaTime);
+                    camComponent.zoom += (float)(CameraFollow.ZOOM_SPEED * ManagedCodes.Time.deltaTime);
                 }
             }
         }

@@ -154,10 +154,10 @@ namespace CSharpScripts.Scripts
                     //first text shows up
                     if (currentTextIndex == 0)
                     {
-                        if (blackRevealStrip.GetComponent<Transform>().translate.x < 60.0f)
+                        if (blackRevealStrip.GetComponent<Transform>().translate.x < revealStripOffset)
                         {
                             transitionTextArray[currentTextIndex].SetActive(true);
-                            blackRevealStrip.GetComponent<Transform>().translate += new Vector2D((float)Time.deltaTime * 12.0f, 0.0f);
+                            blackRevealStrip.GetComponent<Transform>().translate += new Vector2D((float)Time.deltaTime * revealStripSpeed, 0.0f);
                         }
                         //once the strip is fully revealed, wait for input to move on to the next text
                         else
@@ -213,9 +213,9 @@ namespace CSharpScripts.Scripts
                         {
                             background2.GetComponent<AnimationComponent>().is_playing = false;
 
-                            if (blackRevealStrip.GetComponent<Transform>().translate.x < 60.0f)
+                            if (blackRevealStrip.GetComponent<Transform>().translate.x < revealStripOffset)
                             {
-                                blackRevealStrip.GetComponent<Transform>().translate += new Vector2D((float)Time.deltaTime * 12.0f, 0.0f);
+                                blackRevealStrip.GetComponent<Transform>().translate += new Vector2D((float)Time.deltaTime * revealStripSpeed, 0.0f);
                             }
                             else
                             {
