@@ -497,7 +497,6 @@ namespace CSharpScripts.Scripts
                 withered = false;
                 decayPercentage = 0.0f;
                 decayRate = 0.001f;
-                Vector2D temp = Vector2D.zero();
             }
         }
 

@@ -283,7 +283,7 @@ class MainMenu : MonoBehaviour
                 if (Input.IsKeyTriggered(up) || Input.IsKeyTriggered(Keycode.PE_KEY_W))
                 {
                     GetComponent<AudioComponent>().PlaySFX("ButtonMove");
-                    currentButton = (MainMenuActiveButton)((int)currentButton + 1);
+                    currentButton = currentButton + 1;
                     if (currentButton > MainMenuActiveButton.Resume)
                     {
                         currentButton = MainMenuActiveButton.Quit;
@@ -292,7 +292,7 @@ class MainMenu : MonoBehaviour
                 else if (Input.IsKeyTriggered(down) || Input.IsKeyTriggered(Keycode.PE_KEY_S))
                 {
                     GetComponent<AudioComponent>().PlaySFX("ButtonMove");
-                    currentButton = (MainMenuActiveButton)((int)currentButton - 1);
+                    currentButton = currentButton - 1;
                     if (currentButton < MainMenuActiveButton.Quit)
                     {
                         currentButton = MainMenuActiveButton.Resume;
@@ -570,7 +570,7 @@ class MainMenu : MonoBehaviour
                     previouslevelselectstate = levelselectstate;
                     ResetPreviousLevelSelectButton();
                     menuTimer = 0.0f;
-                    levelselectstate = (LevelSelectState)((int)levelselectstate + 1);
+                    levelselectstate = levelselectstate + 1;
                     if (levelselectstate > LevelSelectState.Tutorial)
                         levelselectstate = LevelSelectState.Back;
                 }
@@ -580,7 +580,7 @@ class MainMenu : MonoBehaviour
                     ResetPreviousLevelSelectButton();
                     menuTimer = 0.0f;
                     GetComponent<AudioComponent>().PlaySFX("ButtonMove");
-                    levelselectstate = (LevelSelectState)((int)levelselectstate - 1);
+                    levelselectstate = levelselectstate - 1;
                     if (levelselectstate < LevelSelectState.Back)
                         levelselectstate = LevelSelectState.Tutorial;
                 }

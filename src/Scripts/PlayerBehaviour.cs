@@ -237,7 +237,6 @@ namespace CSharpScripts.Scripts
                                 anim.animation_state = ANIMATION_STATE.ACTION_ONE;
                                 anim.is_playing = true;
                                 audioComponent.PlaySFX("Jump");
-                                Vector2D f_ret = Vector2D.zero();
                                 isJumping = true;
                                 prevSpeed = rigidBody.velocity;
                             }

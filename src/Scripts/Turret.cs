@@ -126,7 +126,7 @@ namespace CSharpScripts.Scripts
             }
             else if (leftDist < rightDist)
             {
-                selfTransform.rotation -= (float)turnSpeed;
+                selfTransform.rotation -= turnSpeed;
                 offsetTransform.translate = RotateAroundPoint(
                     selfTransform.translate,
                     -turnSpeed,
@@ -134,7 +134,7 @@ namespace CSharpScripts.Scripts
             }
             else
             {
-                selfTransform.rotation += (float)turnSpeed;
+                selfTransform.rotation += turnSpeed;
                 offsetTransform.translate = RotateAroundPoint(
                     selfTransform.translate,
                     turnSpeed,

@@ -48,13 +48,11 @@ namespace CSharpScripts.Scripts
                 {
                     if(projectileType == Turret.TurretType.Clean && targetEntity.GetScript<EntityBehaviour>().entityType == EntityType.Player)
                     {
-                        PlayerBehaviour targetPlayer = targetEntity.GetScript<MonoBehaviour>() as PlayerBehaviour;
                         Debug.Log("target is player");
                         ResetProjectilePosition();
                     }
                     else if (projectileType == Turret.TurretType.Infected && targetEntity.GetScript<EntityBehaviour>().entityType == EntityType.Guard)
                     {
-                        GuardBehaviour targetPlayer = targetEntity.GetScript<MonoBehaviour>() as GuardBehaviour;
                         Debug.Log("target is guard");
                         ResetProjectilePosition();
                     }
