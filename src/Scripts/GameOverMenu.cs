@@ -88,19 +88,19 @@ namespace CSharpScripts.Scripts {
         
         void CheckActiveButton()
         {
-            float random = ((float)Math.Sin(menuTimer * 2.0) + 1.0f) * 0.5f;
+            float pulse = ((float)Math.Sin(menuTimer * 2.0) + 1.0f) * 0.5f;
             switch (currentButton)
             {
                 case QuitMenuActiveButton.Retry:
                     Arrow.GetComponent<Transform>().translate = new Vector2D(Arrow.GetComponent<Transform>().translate.x, Retry.GetComponent<Transform>().translate.y);
                     Retry.GetComponent<UIComponent>().SetToHovered();
-                    Retry.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * random;
+                    Retry.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                     QuitToMainMenu.GetComponent<UIComponent>().SetToDefault();
                     break;
                 case QuitMenuActiveButton.QuitToMenu:
                     Arrow.GetComponent<Transform>().translate = new Vector2D(Arrow.GetComponent<Transform>().translate.x, QuitToMainMenu.GetComponent<Transform>().translate.y);
                     QuitToMainMenu.GetComponent<UIComponent>().SetToHovered();
-                    QuitToMainMenu.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * random;
+                    QuitToMainMenu.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                     Retry.GetComponent<UIComponent>().SetToDefault();
                     break;
                 default:

@@ -778,10 +778,10 @@ namespace CSharpScripts.Scripts
 
             if (OnCollisionEnter(m_pushables) || OnCollisionStay(m_pushables))
             {
-                Vector2D temp = m_pushables.GetComponent<Transform>().translate - GetComponent<Transform>().translate;
-                float tempF = (180.0f - (System.MathF.Acos(temp.y / Vector2D.Magnitude(temp))) * 180.0f / System.MathF.PI);
-                Debug.Log(tempF.ToString());
-                if (System.MathF.Abs(tempF) >= 60)
+                Vector2D toBox = m_pushables.GetComponent<Transform>().translate - GetComponent<Transform>().translate;
+                float boxAngle = (180.0f - (System.MathF.Acos(toBox.y / Vector2D.Magnitude(toBox))) * 180.0f / System.MathF.PI);
+                Debug.Log(boxAngle.ToString());
+                if (System.MathF.Abs(boxAngle) >= 60)
                 {
                     m_pushing = true;
                 }

@@ -113,7 +113,7 @@ class MainMenu : MonoBehaviour
     LevelSelectState levelselectstate = LevelSelectState.Tutorial;
     LevelSelectState previouslevelselectstate = LevelSelectState.Tutorial;
     bool quitFlag = false;
-    bool trueorfalseFlag = true;
+    bool yesSelected = true;
 
     int howtoplayFlag = 2;
     int optionsKeyIndex = 0;
@@ -495,33 +495,33 @@ class MainMenu : MonoBehaviour
                 SetOptionScreen(false);
                 optionsKeyIndex = 0;
                 SetLevelSelectScreen(false);
-                float timer2 = ((float)Math.Sin(menuTimer * 2) + 1) * 0.5f;
+                float yesNoPulse = ((float)Math.Sin(menuTimer * 2) + 1) * 0.5f;
 
                 if (Input.IsKeyTriggered(left) || Input.IsKeyTriggered(Keycode.PE_KEY_A))
                 {
                     GetComponent<AudioComponent>().PlaySFX("ButtonMove");
-                    trueorfalseFlag = false;
+                    yesSelected = false;
                     menuTimer = 0;
                 }
                 else if (Input.IsKeyTriggered(right) || Input.IsKeyTriggered(Keycode.PE_KEY_D))
                 {
                     GetComponent<AudioComponent>().PlaySFX("ButtonMove");
-                    trueorfalseFlag = true;
+                    yesSelected = true;
                     menuTimer = 0;
                 }
 
-                if (trueorfalseFlag)
+                if (yesSelected)
                 {
                     YesButton.GetComponent<UIComponent>().SetToHovered();
                     NoButton.GetComponent<UIComponent>().SetToDefault();
-                    YesButton.GetComponent<Transform>().scale = YesNoButtonSize + YesNoButtonSizeDifference * timer2;
+                    YesButton.GetComponent<Transform>().scale = YesNoButtonSize + YesNoButtonSizeDifference * yesNoPulse;
                     quitArrow.GetComponent<Transform>().translate = new Vector2D(0.25f, quitArrow.GetComponent<Transform>().translate.y);
                 }
                 else
                 {
                     YesButton.GetComponent<UIComponent>().SetToDefault();
                     NoButton.GetComponent<UIComponent>().SetToHovered();
-                    NoButton.GetComponent<Transform>().scale = YesNoButtonSize + YesNoButtonSizeDifference * timer2;
+                    NoButton.GetComponent<Transform>().scale = YesNoButtonSize + YesNoButtonSizeDifference * yesNoPulse;
                     quitArrow.GetComponent<Transform>().translate = new Vector2D(-0.62f, quitArrow.GetComponent<Transform>().translate.y);
                 }
 
@@ -529,7 +529,7 @@ class MainMenu : MonoBehaviour
                 {
                     GetComponent<AudioComponent>().PlaySFX("ButtonClick");
                     menuTimer = 0.0f;
-                    if (trueorfalseFlag)
+                    if (yesSelected)
                     {
                         GetComponent<AudioComponent>().StopAllSFX();
                         SceneManager.ExitApplication();
@@ -585,32 +585,32 @@ class MainMenu : MonoBehaviour
                         levelselectstate = LevelSelectState.Tutorial;
                 }
 
-                float timer = ((float)Math.Sin(menuTimer * 2) + 1) * 0.5f;
+                float pulse = ((float)Math.Sin(menuTimer * 2) + 1) * 0.5f;
                 switch (levelselectstate)
                 {
                     case LevelSelectState.Tutorial:
                         leveltutorialButton.GetComponent<UIComponent>().SetToHovered();
-                        leveltutorialButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * timer;
+                        leveltutorialButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                         levelSelectArrow.GetComponent<Transform>().translate = new Vector2D(levelSelectArrow.GetComponent<Transform>().translate.x, leveltutorialButton.GetComponent<Transform>().translate.y);
                         break;
                     case LevelSelectState.One:
                         level1Button.GetComponent<UIComponent>().SetToHovered();
-                        level1Button.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * timer;
+                        level1Button.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                         levelSelectArrow.GetComponent<Transform>().translate = new Vector2D(levelSelectArrow.GetComponent<Transform>().translate.x, level1Button.GetComponent<Transform>().translate.y);
                         break;
                     case LevelSelectState.Two:
                         level2Button.GetComponent<UIComponent>().SetToHovered();
-                        level2Button.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * timer;
+                        level2Button.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                         levelSelectArrow.GetComponent<Transform>().translate = new Vector2D(levelSelectArrow.GetComponent<Transform>().translate.x, level2Button.GetComponent<Transform>().translate.y);
                         break;
                     case LevelSelectState.Three:
                         level3Button.GetComponent<UIComponent>().SetToHovered();
-                        level3Button.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * timer;
+                        level3Button.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                         levelSelectArrow.GetComponent<Transform>().translate = new Vector2D(levelSelectArrow.GetComponent<Transform>().translate.x, level3Button.GetComponent<Transform>().translate.y);
                         break;
                     case LevelSelectState.Back:
                         levelSelectBack.GetComponent<UIComponent>().SetToHovered();
-                        levelSelectBack.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * timer;
+                        levelSelectBack.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                         levelSelectArrow.GetComponent<Transform>().translate = new Vector2D(levelSelectArrow.GetComponent<Transform>().translate.x, levelSelectBack.GetComponent<Transform>().translate.y);
                         break;
                     default:
@@ -685,7 +685,7 @@ class MainMenu : MonoBehaviour
         QuitButton.GetComponent<UIComponent>().SetToDefault();
         MenuArrow.SetActive(true);
 
-        float timer = ((float)Math.Sin(menuTimer * 2) + 1) * 0.5f;
+        float pulse = ((float)Math.Sin(menuTimer * 2) + 1) * 0.5f;
 
 
 
@@ -693,27 +693,27 @@ class MainMenu : MonoBehaviour
         {
             case MainMenuActiveButton.Resume:
                 PlayButton.GetComponent<UIComponent>().SetToHovered();
-                PlayButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * timer;
+                PlayButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                 MenuArrow.GetComponent<Transform>().translate = new Vector2D(MenuArrow.GetComponent<Transform>().translate.x, PlayButton.GetComponent<Transform>().translate.y);
                 break;
             case MainMenuActiveButton.HowtoPlay:
                 HowToPlayButton.GetComponent<UIComponent>().SetToHovered();
-                HowToPlayButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * timer;
+                HowToPlayButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                 MenuArrow.GetComponent<Transform>().translate = new Vector2D(MenuArrow.GetComponent<Transform>().translate.x, HowToPlayButton.GetComponent<Transform>().translate.y);
                 break;
             case MainMenuActiveButton.Options:
                 OptionsButton.GetComponent<UIComponent>().SetToHovered();
-                OptionsButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * timer;
+                OptionsButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                 MenuArrow.GetComponent<Transform>().translate = new Vector2D(MenuArrow.GetComponent<Transform>().translate.x, OptionsButton.GetComponent<Transform>().translate.y);
                 break;
             case MainMenuActiveButton.Credits:
                 Creditsbutton.GetComponent<UIComponent>().SetToHovered();
-                Creditsbutton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * timer;
+                Creditsbutton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                 MenuArrow.GetComponent<Transform>().translate = new Vector2D(MenuArrow.GetComponent<Transform>().translate.x, Creditsbutton.GetComponent<Transform>().translate.y);
                 break;
             case MainMenuActiveButton.Quit:
                 QuitButton.GetComponent<UIComponent>().SetToHovered();
-                QuitButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * timer;
+                QuitButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                 MenuArrow.GetComponent<Transform>().translate = new Vector2D(MenuArrow.GetComponent<Transform>().translate.x, QuitButton.GetComponent<Transform>().translate.y);
                 break;
             default:

@@ -111,7 +111,7 @@ namespace CSharpScripts.Scripts
         private bool isPaused = false;
         private bool isRestart = false;
 
-        private bool trueorfalseFlag = true;
+        private bool yesSelected = true;
         private int howtoplayFlag = 2;
 
         private int optionsKeyIndex = 0;
@@ -463,26 +463,26 @@ namespace CSharpScripts.Scripts
 
                         SetOptionScreen(false);
 
-                        float menuTimerFreq2x_n1__p1__d2 = ((float)Math.Sin((menuTimer * 2)) + 1) * (0.5f);
+                        float yesNoPulse = ((float)Math.Sin((menuTimer * 2)) + 1) * (0.5f);
 
                         if (Input.IsKeyTriggered(left) || Input.IsKeyTriggered(Keycode.PE_KEY_A))
                         {
                             GetComponent<AudioComponent>().PlaySFX("ButtonMove");
-                            trueorfalseFlag = false; ;
+                            yesSelected = false;
                             menuTimer = 0;
                         }
                         else if (Input.IsKeyTriggered(right) || Input.IsKeyTriggered(Keycode.PE_KEY_D))
                         {
                             GetComponent<AudioComponent>().PlaySFX("ButtonMove");
-                            trueorfalseFlag = true;
+                            yesSelected = true;
                             menuTimer = 0;
                         }
 
-                        if (trueorfalseFlag)
+                        if (yesSelected)
                         {
                             YesButton.GetComponent<UIComponent>().SetToHovered();
                             NoButton.GetComponent<UIComponent>().SetToDefault();
-                            YesButton.GetComponent<Transform>().scale = YesNoButtonSize + YesNoButtonSizeDifference * menuTimerFreq2x_n1__p1__d2;
+                            YesButton.GetComponent<Transform>().scale = YesNoButtonSize + YesNoButtonSizeDifference * yesNoPulse;
                             YesNoArrow.GetComponent<Transform>().translate = new Vector2D(0.25f, YesNoArrow.GetComponent<Transform>().translate.y);
 
                         }
@@ -490,7 +490,7 @@ namespace CSharpScripts.Scripts
                         {
                             YesButton.GetComponent<UIComponent>().SetToDefault();
                             NoButton.GetComponent<UIComponent>().SetToHovered();
-                            NoButton.GetComponent<Transform>().scale = YesNoButtonSize + YesNoButtonSizeDifference * menuTimerFreq2x_n1__p1__d2;
+                            NoButton.GetComponent<Transform>().scale = YesNoButtonSize + YesNoButtonSizeDifference * yesNoPulse;
                             YesNoArrow.GetComponent<Transform>().translate = new Vector2D(-0.62f, YesNoArrow.GetComponent<Transform>().translate.y);
                         }
 
@@ -500,7 +500,7 @@ namespace CSharpScripts.Scripts
 
                             menuTimer = 0;
 
-                            if (trueorfalseFlag)
+                            if (yesSelected)
                             {
                                 //close game
                                 SceneManager.isPaused = !SceneManager.isPaused;
@@ -577,44 +577,44 @@ namespace CSharpScripts.Scripts
 
             menuArrow.SetActive(true);
 
-            float menuTimerFreq2x_n1__p1__d2 = ((float)Math.Sin((menuTimer * 2)) + 1) * (0.5f);
+            float pulse = ((float)Math.Sin((menuTimer * 2)) + 1) * (0.5f);
             //grow active button
             switch (currentButton)
             {
                 case MainMenuActiveButton.Resume:
 
                     PlayButton.GetComponent<UIComponent>().SetToHovered();
-                    PlayButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * menuTimerFreq2x_n1__p1__d2;
+                    PlayButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                     menuArrow.GetComponent<Transform>().translate = new Vector2D(-0.3f, PlayButton.GetComponent<Transform>().translate.y);
                     break;
                 case MainMenuActiveButton.Restart:
                     restartButton.GetComponent<UIComponent>().SetToHovered();
-                    restartButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * menuTimerFreq2x_n1__p1__d2;
+                    restartButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                     menuArrow.GetComponent<Transform>().translate = new Vector2D(-0.3f, restartButton.GetComponent<Transform>().translate.y);
                     break;
                 case MainMenuActiveButton.HowtoPlay:
 
                     HowToPlayButton.GetComponent<UIComponent>().SetToHovered();
-                    HowToPlayButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * menuTimerFreq2x_n1__p1__d2;
+                    HowToPlayButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                     menuArrow.GetComponent<Transform>().translate = new Vector2D(-0.36f, HowToPlayButton.GetComponent<Transform>().translate.y);
                     break;
                 case MainMenuActiveButton.Options:
 
                     OptionsButton.GetComponent<UIComponent>().SetToHovered();
-                    OptionsButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * menuTimerFreq2x_n1__p1__d2;
+                    OptionsButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                     menuArrow.GetComponent<Transform>().translate = new Vector2D(-0.25f, OptionsButton.GetComponent<Transform>().translate.y);
                     break;
                 case MainMenuActiveButton.Credits:
 
                     Creditsbutton.GetComponent<UIComponent>().SetToHovered();
-                    Creditsbutton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * menuTimerFreq2x_n1__p1__d2;
+                    Creditsbutton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                     menuArrow.GetComponent<Transform>().translate = new Vector2D(-0.26f, Creditsbutton.GetComponent<Transform>().translate.y);
                     break;
 
                 case MainMenuActiveButton.Quit:
 
                     QuitButton.GetComponent<UIComponent>().SetToHovered();
-                    QuitButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * menuTimerFreq2x_n1__p1__d2;
+                    QuitButton.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
                     menuArrow.GetComponent<Transform>().translate = new Vector2D(-0.53f, QuitButton.GetComponent<Transform>().translate.y);
                     break;
                 default:
