@@ -35,6 +35,11 @@ namespace CSharpScripts.Tests
             RunTo(400);
             Assert.True(Entity("Door").Get<BoxColliderData>().isTrigger);
             Assert.Single(engine.Lines.FindAll(l => l.Contains("DoorOpenClose")));
+            Entity("Door").Script<Door>().DoorControl(false); // no guard in it: it closes
+            RunTo(401);
+            Assert.Equal(ANIMATION_STATE.ACTION_TWO, Entity("Door").Get<AnimationComponentData>().animation_state);
+            RunTo(410);
+            Assert.False(Entity("Door").Get<BoxColliderData>().isTrigger);
         }
 
         [Fact]
@@ -48,6 +53,8 @@ namespace CSharpScripts.Tests
             Assert.True(Active("EButton"));
             RunTo(10);
             Assert.Equal(ANIMATION_STATE.ACTION_ONE, Entity("Console").Get<AnimationComponentData>().animation_state);
+            RunTo(11); // the shake's first step: sin 0 across, cos 0 up, each plus its radius
+            Assert.Equal(2 * Math.Abs(camera.position.x), Math.Abs(camera.position.y), 4);
             RunTo(12);
             Assert.Equal(CameraScript.CAMERA_STATE.CAMERA_SHAKE, Entity("Camera").Script<CameraScript>().m_CameraState);
             Assert.Equal(5f, Entity("Camera").Script<CameraScript>().m_intensity);
@@ -95,6 +102,9 @@ namespace CSharpScripts.Tests
             RunTo(engine.Frame + 70);
             Assert.Equal(new Vector2D(10, 0), Position("Platform"));
             Assert.Equal(1f, Position("Crate").y, 3);
+            Entity("Player1").Get<TransformData>().translate = new Vector2D(0, 0); // pressed again: the spark plays again
+            RunTo(engine.Frame + 3);
+            Assert.True(Active("Spark") && Entity("Spark").Get<AnimationComponentData>().is_playing);
 
             // a second button pressed while the platform is up keeps it up once the player is off the first
             Start("scenes/devices/Platform.scene");
@@ -104,6 +114,22 @@ namespace CSharpScripts.Tests
             RunUntil(() => Position("Player1").x > 3f || !platform.activate);
             Assert.True(platform.activate);
             Assert.Equal(new Vector2D(10, 4), Position("Platform"));
+
+            // a platform of 4 s, the player 6.5 s on the button: a 240th of the way a frame, up to its end and back
+            Start("scenes/devices/Platform.scene");
+            Entity("Platform").Script<Platform>().m_platformCompletionTime = 4;
+            Entity("Player1").Get<RigidBodyData>().velocity = new Vector2D(0.5f, 0);
+            float y = 0, top = 0, step = 0;
+            RunUntil(() =>
+            {
+                step = Math.Max(step, Math.Abs(Position("Platform").y - y));
+                y = Position("Platform").y;
+                top = Math.Max(top, y);
+                return engine.Frame == 700;
+            });
+            Assert.Equal(4f / 240, step, 4);
+            Assert.Equal(4f, top, 3);
+            Assert.Equal(0f, y, 3);
         }
 
         [Fact]
@@ -162,6 +188,16 @@ namespace CSharpScripts.Tests
             Entity("Player1").Get<TransformData>().translate = new Vector2D(-30, 0);
             RunTo(engine.Frame + 2);
             Assert.True(Printed("Log: Player left hb"));
+
+            // a shot along x that misses flies on when the turret fires again
+            Start("scenes/devices/Turret.scene");
+            Entity("Player1").Get<RigidBodyData>().useGravity = false;
+            Entity("Player1").Get<TransformData>().translate = new Vector2D(3, 0);
+            projectile = Entity("Projectile");
+            RunUntil(() => projectile.Active);
+            Entity("Player1").Get<TransformData>().translate = new Vector2D(3, 3);
+            RunUntil(() => projectile.Script<TurretProjectile>().moveVector.y > 0);
+            Assert.True(Position("Projectile").x > 5f);
         }
 
         [Fact]

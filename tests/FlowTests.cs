@@ -25,7 +25,7 @@ namespace CSharpScripts.Tests
         [Fact]
         public void WinTriggerInTheTutorialPlaysTheCutsceneToThePortal()
         {
-            Start("scenes/flow/TutorialLevel.scene", "3 hold RIGHT\n705 hold X\n1040 hold X");
+            Start("scenes/flow/TutorialLevel.scene", "3 hold RIGHT\n705-1030 hold X\n1040 hold X");
             AnimationComponentData vignette = Entity("Vignette").Get<AnimationComponentData>();
             RunTo(3);
             Assert.True(Printed("[2] Cutscene PlaySFX \"Tutorial_Cutscene_BGM\""));
@@ -58,7 +58,7 @@ namespace CSharpScripts.Tests
             Assert.True(Active("Background2") && Entity("Background2").Get<AnimationComponentData>().is_playing);
             Assert.False(Entity("Vignette2").Get<AnimationComponentData>().is_playing);
             RunTo(1040);
-            Assert.True(Printed("[1040] ChangeScene \"Tutorial_Portal_Transition.scn\""));
+            Assert.Equal(1040, FrameOf("ChangeScene")); // X held on: the last prompt waits for a fresh press
         }
 
         [Fact]

@@ -25,6 +25,11 @@ namespace CSharpScripts.Tests
             RunTo(7);
             Assert.True(Printed("[7] Menu StopAllSFX"));
             Assert.True(Printed("[7] ChangeScene \"Level1.scn\""));
+
+            Start("scenes/menus/MainMenu.scene", "3 hold X\n5 hold UP\n7 hold X\n9 hold X"); // Back, then the level select again
+            RunTo(10);
+            Assert.Equal(UIState.Hovered, UI("leveltutorialButton"));
+            Assert.Equal(new Vector2D(1, 1), Entity("levelSelectBack").Get<TransformData>().scale);
         }
 
         [Fact]
@@ -62,6 +67,7 @@ namespace CSharpScripts.Tests
             Assert.Equal(UIState.Hovered, UI("YesButton"));
             RunTo(6);
             Assert.Equal(UIState.Hovered, UI("NoButton"));
+            Assert.Equal(new Vector2D(1, 1), Entity("YesButton").Get<TransformData>().scale);
             RunTo(9);
             Assert.True(Active("PlayButton"));
             Assert.False(Active("YesButton"));
@@ -166,6 +172,8 @@ namespace CSharpScripts.Tests
         public void RestartAndQuitAskFirst()
         {
             Start("scenes/menus/PauseMenu.scene", "2 hold ESCAPE\n4 hold DOWN\n6 hold X\n8 hold X");
+            RunTo(5);
+            Assert.Equal(new Vector2D(1, 1), Entity("PlayButton").Get<TransformData>().scale);
             RunTo(7);
             Assert.True(Active("AreYouSure") && Active("YesButton"));
             Assert.Equal(UIState.Hovered, UI("YesButton"));
@@ -179,6 +187,7 @@ namespace CSharpScripts.Tests
             Assert.Equal(UIState.Hovered, UI("QuitButton"));
             RunTo(8);
             Assert.Equal(UIState.Hovered, UI("NoButton"));
+            Assert.Equal(new Vector2D(1, 1), Entity("YesButton").Get<TransformData>().scale);
             RunTo(11);
             Assert.True(Active("PlayButton"));
             Assert.False(Active("AreYouSure"));
@@ -202,6 +211,9 @@ namespace CSharpScripts.Tests
             RunTo(72);
             Assert.Equal(0.5f, AudioManager.m_globalVolume_BGM, 3);
             Assert.Equal(-0.9f + 1.8f * AudioManager.m_globalVolume_BGM, Position("BGMKnob").x, 4);
+            RunTo(77);
+            Assert.Equal(UIState.Hovered, UI("OptionsBackButton"));
+            Assert.Equal(UIState.Default, UI("SFXKnob"));
             RunTo(79);
             Assert.False(Active("BGMKnob"));
             Assert.True(Active("PlayButton"));
@@ -280,6 +292,7 @@ namespace CSharpScripts.Tests
             RunTo(2);
             Assert.True(Printed("[2] GameOverMenu PlaySFX \"ButtonMove\""));
             Assert.Equal(UIState.Hovered, UI("QuitToMainMenu"));
+            Assert.Equal(new Vector2D(1, 1), Entity("Retry").Get<TransformData>().scale);
             Assert.Equal(Position("QuitToMainMenu").y, Position("Arrow").y);
             RunTo(4);
             Assert.True(Printed("[4] ChangeScene \"MainMenu.scn\""));

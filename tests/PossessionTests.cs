@@ -58,6 +58,7 @@ namespace CSharpScripts.Tests
             RunTo(130);
             Assert.Equal(6f, player.Get<TransformData>().translate.x);
             Assert.False(behaviour.nearDoor);
+            Assert.Single(engine.Lines.FindAll(l => l.Contains("Shoot Out Tongue"))); // through the door, no tongue
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace CSharpScripts.ManagedCodes
         PE_KEY_PERIOD = 190,    /* . */
         PE_KEY_SLASH = 191,     /* / */
         PE_KEY_SEMICOLON = 186,     /* ;; */
-        PE_KEY_EQUAL = 61,      /* = */
+        PE_KEY_EQUAL = 187,     /* = */
         PE_KEY_LEFT_BRACKET = 219,     /* [ */
         PE_KEY_BACKSLASH = 220,     /* \ */
         PE_KEY_RIGHT_BRACKET = 221,     /* ] */

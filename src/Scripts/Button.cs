@@ -44,6 +44,11 @@ namespace CSharpScripts.Scripts
                     else
                     {
                         platform.GetScript<Platform>().DeactivatePlatform(this);
+                        if (GetComponent<AnimationComponent>().current_frame == 1)
+                        {
+                            spark.GetComponent<AnimationComponent>().is_playing = false;
+                            spark.GetComponent<AnimationComponent>().current_frame = 0;
+                        }
                         GetComponent<AnimationComponent>().current_frame = 0;
                     }
 

@@ -91,14 +91,14 @@ namespace CSharpScripts.Scripts
                     ran = random.Next(0, 2) == 1 ? 1 : -1;
 
                     result.x = cc.position.x + m_offsetX * ran + ran * m_radius;
-                    result.y = cc.position.y + m_offsetX * ran + ran * m_radius;
+                    result.y = cc.position.y + m_offsetY * ran + ran * m_radius;
                 }
                 else
                 {
                     ran = random.Next(0, 2) == 1 ? 1 : -1;
 
                     result.x = cc.position.x - m_offsetX * ran - ran * m_radius;
-                    result.y = cc.position.y - m_offsetX * ran - ran * m_radius;
+                    result.y = cc.position.y - m_offsetY * ran - ran * m_radius;
                 }
 
                 cc.position = new Vector3D(result.x, result.y, m_prevZ);

@@ -108,9 +108,12 @@ namespace CSharpScripts.Scripts
         public void DoorControl(bool openDoor)
         {
             doorSetOpened = openDoor;
-            doorOpened = false;
+            if (openDoor)
+            {
+                doorOpened = false;
 
-            SetDoorOpen();
+                SetDoorOpen();
+            }
         }
     }
 }

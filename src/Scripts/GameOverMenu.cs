@@ -95,12 +95,14 @@ namespace CSharpScripts.Scripts {
                     Arrow.GetComponent<Transform>().translate = new Vector2D(Arrow.GetComponent<Transform>().translate.x, Retry.GetComponent<Transform>().translate.y);
                     Retry.GetComponent<UIComponent>().SetToHovered();
                     Retry.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
+                    QuitToMainMenu.GetComponent<Transform>().scale = buttonsize;
                     QuitToMainMenu.GetComponent<UIComponent>().SetToDefault();
                     break;
                 case QuitMenuActiveButton.QuitToMenu:
                     Arrow.GetComponent<Transform>().translate = new Vector2D(Arrow.GetComponent<Transform>().translate.x, QuitToMainMenu.GetComponent<Transform>().translate.y);
                     QuitToMainMenu.GetComponent<UIComponent>().SetToHovered();
                     QuitToMainMenu.GetComponent<Transform>().scale = buttonsize + buttonsizeDifference * pulse;
+                    Retry.GetComponent<Transform>().scale = buttonsize;
                     Retry.GetComponent<UIComponent>().SetToDefault();
                     break;
                 default:

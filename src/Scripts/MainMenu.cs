@@ -515,12 +515,14 @@ class MainMenu : MonoBehaviour
                     YesButton.GetComponent<UIComponent>().SetToHovered();
                     NoButton.GetComponent<UIComponent>().SetToDefault();
                     YesButton.GetComponent<Transform>().scale = YesNoButtonSize + YesNoButtonSizeDifference * yesNoPulse;
+                    NoButton.GetComponent<Transform>().scale = YesNoButtonSize;
                     quitArrow.GetComponent<Transform>().translate = new Vector2D(0.25f, quitArrow.GetComponent<Transform>().translate.y);
                 }
                 else
                 {
                     YesButton.GetComponent<UIComponent>().SetToDefault();
                     NoButton.GetComponent<UIComponent>().SetToHovered();
+                    YesButton.GetComponent<Transform>().scale = YesNoButtonSize;
                     NoButton.GetComponent<Transform>().scale = YesNoButtonSize + YesNoButtonSizeDifference * yesNoPulse;
                     quitArrow.GetComponent<Transform>().translate = new Vector2D(-0.62f, quitArrow.GetComponent<Transform>().translate.y);
                 }
@@ -640,6 +642,8 @@ class MainMenu : MonoBehaviour
                             break;
                         case LevelSelectState.Back:
                             menuTimer = 0.0f;
+                            previouslevelselectstate = levelselectstate;
+                            ResetPreviousLevelSelectButton();
                             levelselectstate = LevelSelectState.Tutorial;
                             currentMenuState = MenuState.MainMenu;
                             break;

@@ -414,6 +414,8 @@ namespace CSharpScripts.Scripts
                                 break;
                             case 2:
                                 OptionsBackButton.GetComponent<UIComponent>().SetToHovered();
+                                SFXKnob.GetComponent<UIComponent>().SetToDefault();
+                                BGMKnob.GetComponent<UIComponent>().SetToDefault();
                                 break;
                             default:
                                 break;
@@ -483,6 +485,7 @@ namespace CSharpScripts.Scripts
                             YesButton.GetComponent<UIComponent>().SetToHovered();
                             NoButton.GetComponent<UIComponent>().SetToDefault();
                             YesButton.GetComponent<Transform>().scale = YesNoButtonSize + YesNoButtonSizeDifference * yesNoPulse;
+                            NoButton.GetComponent<Transform>().scale = YesNoButtonSize;
                             YesNoArrow.GetComponent<Transform>().translate = new Vector2D(0.25f, YesNoArrow.GetComponent<Transform>().translate.y);
 
                         }
@@ -490,6 +493,7 @@ namespace CSharpScripts.Scripts
                         {
                             YesButton.GetComponent<UIComponent>().SetToDefault();
                             NoButton.GetComponent<UIComponent>().SetToHovered();
+                            YesButton.GetComponent<Transform>().scale = YesNoButtonSize;
                             NoButton.GetComponent<Transform>().scale = YesNoButtonSize + YesNoButtonSizeDifference * yesNoPulse;
                             YesNoArrow.GetComponent<Transform>().translate = new Vector2D(-0.62f, YesNoArrow.GetComponent<Transform>().translate.y);
                         }
@@ -558,21 +562,27 @@ namespace CSharpScripts.Scripts
         {
             PlayButton.SetActive(true);
             PlayButton.GetComponent<UIComponent>().SetToDefault();
+            PlayButton.GetComponent<Transform>().scale = buttonsize;
 
             HowToPlayButton.SetActive(true);
             HowToPlayButton.GetComponent<UIComponent>().SetToDefault();
+            HowToPlayButton.GetComponent<Transform>().scale = buttonsize;
 
             OptionsButton.SetActive(true);
             OptionsButton.GetComponent<UIComponent>().SetToDefault();
+            OptionsButton.GetComponent<Transform>().scale = buttonsize;
 
             Creditsbutton.SetActive(true);
             Creditsbutton.GetComponent<UIComponent>().SetToDefault();
+            Creditsbutton.GetComponent<Transform>().scale = buttonsize;
 
             QuitButton.SetActive(true);
             QuitButton.GetComponent<UIComponent>().SetToDefault();
+            QuitButton.GetComponent<Transform>().scale = buttonsize;
 
             restartButton.SetActive(true);
             restartButton.GetComponent<UIComponent>().SetToDefault();
+            restartButton.GetComponent<Transform>().scale = buttonsize;
 
 
             menuArrow.SetActive(true);

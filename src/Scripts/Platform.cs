@@ -69,7 +69,7 @@ namespace CSharpScripts.Scripts
             {
                 if (m_moveProgress != 1)
                 {
-                    if (m_moveProgress + (float)Time.deltaTime < 1.0f)
+                    if (m_moveProgress + (float)Time.deltaTime / m_platformCompletionTime < 1.0f)
                     {
                         Vector2D totalTranslate = (EndPos - startPos) * (float)Time.deltaTime / m_platformCompletionTime;
                         foreach (var child in m_children)
@@ -99,7 +99,7 @@ namespace CSharpScripts.Scripts
             {
                 if (m_moveProgress != 0)
                 {
-                    if (m_moveProgress - (float)Time.deltaTime > 0.0f)
+                    if (m_moveProgress - (float)Time.deltaTime / m_platformCompletionTime > 0.0f)
                     {
                         Vector2D totalTranslate = (startPos - EndPos) * (float)Time.deltaTime / m_platformCompletionTime;
                         foreach (var child in m_children)

@@ -248,7 +248,7 @@ namespace CSharpScripts.Scripts
                                 GetComponent<Transform>().translate = nextDoorPos;
                                 nearDoor = !nearDoor;
                             }
-                            if (!isJumping && !isFalling && !tryPossess && !nearDoor)
+                            else if (!isJumping && !isFalling && !tryPossess && !nearDoor)
                             {
                                 anim.animation_state = ANIMATION_STATE.ACTION_FOUR;
                                 anim.is_playing = true;

@@ -26,7 +26,7 @@ namespace CSharpScripts.Scripts
         public void InitializeProjectile(Vector2D newInitialPos, Vector2D newMoveVector, float newRotation, Entity newTarget, Turret.TurretType turretType)
         {
             initialPos = newInitialPos;
-            if (rb.velocity.x == 0.0f || rb.velocity.y == 0.0f)
+            if (rb.velocity.x == 0.0f && rb.velocity.y == 0.0f)
             {
                 ResetProjectilePosition();
             }

@@ -222,7 +222,7 @@ namespace CSharpScripts.Scripts
                                 continueIndicator.SetActive(true);
 
                                 //move to next scene. load portal scene
-                                if (Input.IsKeyPressed(Keycode.PE_KEY_X))
+                                if (Input.IsKeyTriggered(Keycode.PE_KEY_X))
                                 {
                                     continueIndicator.SetActive(false);
                                     camera.GetScript<CameraFollow>().ToggleZoomIn(true);
